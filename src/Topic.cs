@@ -11,7 +11,7 @@ namespace MelreRel.Query
     /// </summary>
     public struct Topic : IEquatable<Topic>
     {
-        private static Encoding encoding = Encoding.GetEncoding(1252);
+        private static Encoding encoding = CodePagesEncodingProvider.Instance.GetEncoding(1252);
 
         public byte[] Data;
 

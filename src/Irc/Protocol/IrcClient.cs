@@ -11,7 +11,7 @@ namespace MelreRel.Query.Irc.Protocol
         /// Single-byte Windows-1252 keeps every byte value 0-255 as one char, so binary topic bytes
         /// survive the text round trip.
         /// </summary>
-        public static readonly Encoding DataEncoding = Encoding.GetEncoding(1252);
+        public static readonly Encoding DataEncoding = CodePagesEncodingProvider.Instance.GetEncoding(1252);
 
         private TcpClient tcp;
         private StreamWriter writer;
