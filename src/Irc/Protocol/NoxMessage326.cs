@@ -25,15 +25,8 @@ namespace MelreRel.Query.Irc.Protocol
         {
             get
             {
-                // The address arrives as a number with the first octet in the low byte. On
-                // little-endian hosts the bytes are swapped before IPAddress, which expects
-                // network order in its long.
-                if (BitConverter.IsLittleEndian)
-                {
-                    var ip = ((IPLong & 0x000000FF) << 24) | ((IPLong & 0x0000FF00) << 8) |
-                             ((IPLong & 0x00FF0000) >> 8) | ((IPLong & 0xFF000000) >> 24);
-                    return new System.Net.IPAddress(ip);
-                }
+                // The address arrives as a number with the first octet in the low byte, which is
+                // what IPAddress takes in its long on every host.
                 return new System.Net.IPAddress(IPLong);
             }
         }
