@@ -19,6 +19,29 @@ namespace MelreRel.Query.Tests
 
             Assert.True(new NoxClientXml(source).GetServers(out servers, out users));
 
+            AssertListing(servers, users);
+        }
+
+        [Fact]
+        public void MalformedListingCarriesSourceAndText()
+        {
+            Dictionary<string, NoxServer> servers;
+            Dictionary<string, NoxPlayer> users;
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, "<servers><server></servers>");
+
+            var ex = Assert.Throws<XmlException>(() => new NoxClientXml(path).GetServers(out servers, out users));
+
+            Assert.Equal(path, ex.Data["SourceUri"]);
+            Assert.Equal("<servers><server></servers>", ex.Data["XmlSource"]);
+            File.Delete(path);
+        }
+
+        /// <summary>
+        /// What both sources must give for example/listing.xml.
+        /// </summary>
+        internal static void AssertListing(Dictionary<string, NoxServer> servers, Dictionary<string, NoxPlayer> users)
+        {
             Assert.Equal(new[] { "#Lob_1_0", "#Bob's_game", "#Eve's_game" }, servers.Keys);
             var lobby = servers["#Lob_1_0"];
             Assert.False(lobby.IsGameServer);
@@ -28,6 +51,7 @@ namespace MelreRel.Query.Tests
             Assert.Equal("Open", lobby.Access);
             Assert.Equal(IPAddress.None, lobby.IP);
             Assert.Equal(Classes.All, lobby.AllowedClasses);
+            Assert.Equal(new[] { "Ann", "Bert", "Yuki" }, lobby.Players);
 
             var game = servers["#Bob's_game"];
             Assert.True(game.IsGameServer);
@@ -46,27 +70,13 @@ namespace MelreRel.Query.Tests
             Assert.Equal(20, game.TimeLimit);
             Assert.Equal(new[] { "Bob", "Cid", "Dana" }, game.Players);
             Assert.Equal(Classes.All, servers["#Eve's_game"].AllowedClasses);
+            Assert.Equal("Private", servers["#Eve's_game"].Access);
 
             Assert.Equal(8, users.Count);
             Assert.Same(lobby, users["Yuki"].Server);
             Assert.Equal(19, users["Yuki"].Locale);
             Assert.Equal("Japan", users["Yuki"].LocaleName);
             Assert.Equal(932, users["Yuki"].Codepage);
-        }
-
-        [Fact]
-        public void MalformedListingCarriesSourceAndText()
-        {
-            Dictionary<string, NoxServer> servers;
-            Dictionary<string, NoxPlayer> users;
-            var path = Path.GetTempFileName();
-            File.WriteAllText(path, "<servers><server></servers>");
-
-            var ex = Assert.Throws<XmlException>(() => new NoxClientXml(path).GetServers(out servers, out users));
-
-            Assert.Equal(path, ex.Data["SourceUri"]);
-            Assert.Equal("<servers><server></servers>", ex.Data["XmlSource"]);
-            File.Delete(path);
         }
     }
 }

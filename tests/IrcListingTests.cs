@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using MelreRel.Query.Irc;
+using MelreRel.Query.Stubs;
+using Xunit;
+
+namespace MelreRel.Query.Tests
+{
+    public class IrcListingTests
+    {
+        [Fact]
+        public void GetServersListsChannelsAndUsersFromLobbyServer()
+        {
+            Dictionary<string, NoxServer> servers;
+            Dictionary<string, NoxPlayer> users;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() => LobbyServer.Serve(listener, "listing.xml"));
+
+            try
+            {
+                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                Assert.True(new NoxClientIrc("127.0.0.1", port).GetServers(out servers, out users));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+
+            XmlListingTests.AssertListing(servers, users);
+        }
+    }
+}
