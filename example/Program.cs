@@ -2,24 +2,28 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using MelreRel.Query;
+using MelreRel.Query.Irc;
 using MelreRel.Query.Xml;
 
 namespace MelreRel.Query.Example
 {
     /// <summary>
-    /// Lists the servers and users of an XML listing, given by URI or path.
+    /// Lists the servers and users of an XML listing, given by URI or path, or of a lobby server,
+    /// given by its server list's host and port.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            if (args.Length != 1)
+            if (args.Length != 1 && args.Length != 2)
             {
-                Console.Error.WriteLine("usage: Example <listing URI or path>");
+                Console.Error.WriteLine("usage: Example <listing URI or path> | <host> <port>");
                 return 2;
             }
 
-            NoxClient client = new NoxClientXml(args[0]);
+            NoxClient client = args.Length == 1
+                ? (NoxClient)new NoxClientXml(args[0])
+                : new NoxClientIrc(args[0], int.Parse(args[1]));
             Dictionary<string, NoxServer> servers;
             Dictionary<string, NoxPlayer> users;
             try
