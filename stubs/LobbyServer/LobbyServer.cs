@@ -120,8 +120,8 @@ namespace MelreRel.Query.Stubs
             BitConverter.GetBytes((short)(GameType)Enum.Parse(typeof(GameType), server.GameType)).CopyTo(topic, 63);
             BitConverter.GetBytes((short)server.LessonLimit).CopyTo(topic, 65);
             topic[67] = (byte)server.TimeLimit;
-            for (int i = 0; i < topic.Length; i++)
-                topic[i] = (byte)~topic[i];
+            // Inverting the bits is its own inverse, so Decrypt scrambles too.
+            Encryption.Bitwise.Decrypt(topic);
 
             var ip = server.IP.GetAddressBytes();
             long ipLong = ip[0] | ip[1] << 8 | ip[2] << 16 | (long)ip[3] << 24;
