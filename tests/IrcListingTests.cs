@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using MelreRel.Query.Irc;
+using MelreRel.Query.Irc.Protocol;
 using MelreRel.Query.Stubs;
 using Xunit;
 
@@ -30,6 +31,15 @@ namespace MelreRel.Query.Tests
             }
 
             XmlListingTests.AssertListing(servers, users);
+        }
+
+        [Fact]
+        public void ChannelThatIsNoLobbyParses()
+        {
+            var channel = Assert.IsType<NoxMessage327>(NoxMessage.Parse("327 MelreRel #chat 4 0 0"));
+
+            Assert.Equal("#chat", channel.Channel);
+            Assert.Equal(4, channel.NumUsers);
         }
     }
 }

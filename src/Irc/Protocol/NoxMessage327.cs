@@ -6,7 +6,7 @@ namespace MelreRel.Query.Irc.Protocol
     {
         /// <summary>
         /// A "#Lob_&lt;game&gt;_&lt;id&gt;" channel fills game and id. Any other channel leaves
-        /// them empty, and int.Parse then throws.
+        /// them empty, and Game and Id stay 0.
         /// </summary>
         private static readonly Regex parseRegex = new Regex(@"^(?<channel>#Lob_(?<game>\d+)_(?<id>\d+)|\S+) (?<numusers>\S+) (\S+) (\S+)$", RegexOptions.Compiled | RegexOptions.ExplicitCapture);
 
@@ -28,8 +28,11 @@ namespace MelreRel.Query.Irc.Protocol
             var parts = parseRegex.Match(msg);
 
             Channel = parts.Groups["channel"].Value;
-            Game = int.Parse(parts.Groups["game"].Value);
-            Id = int.Parse(parts.Groups["id"].Value);
+            if (parts.Groups["game"].Success)
+            {
+                Game = int.Parse(parts.Groups["game"].Value);
+                Id = int.Parse(parts.Groups["id"].Value);
+            }
             NumUsers = int.Parse(parts.Groups["numusers"].Value);
         }
     }
