@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -40,6 +41,26 @@ namespace MelreRel.Query.Tests
 
             Assert.Equal("#chat", channel.Channel);
             Assert.Equal(4, channel.NumUsers);
+        }
+
+        [Fact]
+        public void ChatServerParsesWhateverTheCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            // Neither its minus sign nor its decimal separator is the protocol's.
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+            try
+            {
+                var chat = (NoxMessage605)NoxMessage.Parse("605 MelreRel chat.example 4005 'Chat' -5 -73.98 40.75");
+
+                Assert.Equal(-5, chat.Timezone);
+                Assert.Equal(-73.98, chat.Longitude);
+                Assert.Equal(40.75, chat.Latitude);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

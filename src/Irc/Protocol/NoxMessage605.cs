@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace MelreRel.Query.Irc.Protocol
@@ -24,10 +25,10 @@ namespace MelreRel.Query.Irc.Protocol
             HostName = parts.Groups["hostname"].Value;
             Port = int.Parse(parts.Groups["port"].Value);
             Name = parts.Groups["name"].Value;
-            Timezone = int.Parse(parts.Groups["timezone"].Value);
-            // Parsing uses the current culture, so a comma-decimal locale reads these differently.
-            Longitude = double.Parse(parts.Groups["longitude"].Value);
-            Latitude = double.Parse(parts.Groups["latitude"].Value);
+            // The protocol sends a plain minus sign and dot decimals, whatever the culture here.
+            Timezone = int.Parse(parts.Groups["timezone"].Value, CultureInfo.InvariantCulture);
+            Longitude = double.Parse(parts.Groups["longitude"].Value, CultureInfo.InvariantCulture);
+            Latitude = double.Parse(parts.Groups["latitude"].Value, CultureInfo.InvariantCulture);
         }
     }
 }
