@@ -1,5 +1,3 @@
-using MelreRel.Query.Irc;
-
 namespace MelreRel.Query.Irc
 {
     /// <summary>

@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using MelreRel.Query.Irc;
 using MelreRel.Query.Irc.Protocol;
 
 namespace MelreRel.Query.Irc
