@@ -93,7 +93,7 @@ namespace MelreRel.Query
 
         public GameType Type
         {
-            get { return (GameType)(BitConverter.ToInt16(Data, 63) & 8184); } // & 0x1FF8
+            get { return (GameType)(BitConverter.ToInt16(Data, 63) & 0x1FF8); }
         }
 
         public int LessonLimit

@@ -95,7 +95,7 @@ namespace MelreRel.Query.Irc.Protocol
         public GameType Type
         {
             // The mask keeps bits 3-12 of the 16-bit field at 63.
-            get { return (GameType)(BitConverter.ToInt16(ChannelTopic, 63) & 8184); } // & 0x1FF8
+            get { return (GameType)(BitConverter.ToInt16(ChannelTopic, 63) & 0x1FF8); }
         }
 
         public int LessonLimit
