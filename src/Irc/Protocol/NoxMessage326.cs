@@ -43,7 +43,7 @@ namespace MelreRel.Query.Irc.Protocol
 
         public Classes DisallowedClasses
         {
-            get { return (Classes)((ChannelTopic[0] & 0x0F)); }
+            get { return (Classes)(ChannelTopic[0] & 0x0F); }
         }
 
         public ServerFlags Flags
@@ -150,8 +150,7 @@ namespace MelreRel.Query.Irc.Protocol
 
         public override string ToString()
         {
-            // Placeholders are out of order on purpose so the text reads Name, Type, NumUsers.
-            return string.Format("[NoxMessage326 Name={0}, Type={2}, NumUsers={1}]", Name, NumUsers, Type);
+            return string.Format("[NoxMessage326 Name={0}, Type={1}, NumUsers={2}]", Name, Type, NumUsers);
         }
     }
 }
