@@ -114,7 +114,7 @@ namespace MelreRel.Query.Irc
         {
             // The topic stores classes that are barred, so the low three bits are inverted.
             // Example: disallowed 0b010 gives allowed 0b101.
-            get { return IsGameServer ? (Classes)(~(int)GameServer.DisallowedClasses & 7) : Classes.All; }
+            get { return IsGameServer ? Classes.All & ~GameServer.DisallowedClasses : Classes.All; }
         }
 
         public override int MinPing

@@ -113,10 +113,9 @@ namespace MelreRel.Query.Xml
                         if (user.Name == "wizard") c |= Classes.Wizard;
                         if (user.Name == "conjurer") c |= Classes.Conjurer;
                     }
-                    // Inverts the disallowed set and keeps only the low three bits, so no flag
-                    // outside that mask can come back; an empty disallowedclasses element yields
-                    // 7.
-                    return (Classes)(~(int)c & 7);
+                    // Inverts the disallowed set within All, so no flag outside it can come back;
+                    // an empty disallowedclasses element yields All.
+                    return Classes.All & ~c;
                 }
                 return Classes.All;
             }

@@ -109,7 +109,7 @@ namespace MelreRel.Query.Stubs
         {
             var topic = new byte[78];
             var access = (int)Enum.Parse(typeof(ServerAccess), server.Access);
-            topic[0] = (byte)((access << 4) | (~(int)server.AllowedClasses & 7));
+            topic[0] = (byte)((access << 4) | (int)(Classes.All & ~server.AllowedClasses));
             topic[2] = (byte)Enumerable.Range(0, 4).First(m => new Resolution(m).ToString() == server.Resolution);
             topic[3] = (byte)server.PlayersCount;
             topic[4] = (byte)server.MaxPlayers;
