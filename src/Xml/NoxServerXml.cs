@@ -107,11 +107,11 @@ namespace MelreRel.Query.Xml
                     var c = Classes.None;
                     // A game server without a disallowedclasses element throws
                     // NullReferenceException here.
-                    foreach (XElement user in Element.Element("disallowedclasses").Elements())
+                    foreach (XElement disallowed in Element.Element("disallowedclasses").Elements())
                     {
-                        if (user.Name == "warrior") c |= Classes.Warrior;
-                        if (user.Name == "wizard") c |= Classes.Wizard;
-                        if (user.Name == "conjurer") c |= Classes.Conjurer;
+                        if (disallowed.Name == "warrior") c |= Classes.Warrior;
+                        if (disallowed.Name == "wizard") c |= Classes.Wizard;
+                        if (disallowed.Name == "conjurer") c |= Classes.Conjurer;
                     }
                     // Inverts the disallowed set within All, so no flag outside it can come back;
                     // an empty disallowedclasses element yields All.
