@@ -13,13 +13,13 @@ namespace MelreRel.Query.Irc.Protocol
 
         public int Code
         {
-            get { return _Code; }
+            get { return code; }
         }
-        private readonly int _Code;
+        private readonly int code;
         public string Unknown { get; private set; }
         public string Message { get; private set; }
 
-        private static readonly Dictionary<int, Func<string, NoxMessage>> msgList = new Dictionary<int, Func<string, NoxMessage>>
+        private static readonly Dictionary<int, Func<string, NoxMessage>> constructors = new Dictionary<int, Func<string, NoxMessage>>
         {
             { 605, m => new NoxMessage605(m) },
             { 326, m => new NoxMessage326(m) },
@@ -38,8 +38,8 @@ namespace MelreRel.Query.Irc.Protocol
             // from leading ':' or repeated spaces are dropped.
             var parts = msg.Split(new[] { ':', ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 
-            // A non-numeric first token yields -1, which no entry in msgList matches.
-            _Code = int.TryParse(parts[0], out _Code) ? Code : -1;
+            // A non-numeric first token yields -1, which no entry in constructors matches.
+            code = int.TryParse(parts[0], out code) ? code : -1;
             Unknown = parts.Length >= 2 ? parts[1] : null;
             Message = parts.Length >= 3 ? parts[2] : null;
         }
@@ -63,7 +63,7 @@ namespace MelreRel.Query.Irc.Protocol
             var msg = new NoxMessage(message);
             Func<string, NoxMessage> constructor;
             // The line is parsed twice: once to read the code, then again by the specific type.
-            return msgList.TryGetValue(msg.Code, out constructor)
+            return constructors.TryGetValue(msg.Code, out constructor)
                 ? constructor(message)
                 : msg;
         }
